@@ -2,6 +2,7 @@ namespace Scheduler_Web
 {
     using System.Data.Entity;
     using System.Data.Entity.Infrastructure;
+    using Scheduler_Web.Models;
     
     public partial class SchedulerDBEntities : DbContext
     {
@@ -10,9 +11,11 @@ namespace Scheduler_Web
         }
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            throw new UnintentionalCodeFirstException();
         }
     
         public virtual DbSet<Sm> Sms { get; set; }
+        public virtual DbSet<Event> Events { get; set; }
+        public virtual DbSet<User> Users { get; set; }
+        public virtual DbSet<Profile> Profiles { get; set; }
     }
 }

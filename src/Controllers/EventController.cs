@@ -55,7 +55,7 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteEvent(int id)
         {
-            int result = bl_event.deleteEvent(id);
+            bool result = bl_event.deleteEvent(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
@@ -74,7 +74,7 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult UpdateEvent(int id, string title, string note, string date, string time)
         {
-            int result = bl_event.updateEvent(id, title, note, date, time);
+            bool result = bl_event.updateEvent(id, title, note, date, time);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 

@@ -62,7 +62,7 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteProfile(int id)
         {
-            int result = bl_profile.deleteProfile(id);
+            bool result = bl_profile.deleteProfile(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
@@ -82,7 +82,7 @@ namespace Scheduler_Web.Controllers
         public JsonResult UpdateProfile(int id, string title, string ringingMode, string wifi, string flashlight, string date,
                     string from, string to)
         {
-            int result = bl_profile.updateProfile(id, title, ringingMode, wifi, flashlight, date, from, to);
+            bool result = bl_profile.updateProfile(id, title, ringingMode, wifi, flashlight, date, from, to);
             return Json(result, JsonRequestBehavior.AllowGet);
         }       
 

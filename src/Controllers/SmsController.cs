@@ -56,7 +56,7 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteSms(int id)
         {
-            int result = bl_sms.deleteSms(id);
+            bool result = bl_sms.deleteSms(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
@@ -74,7 +74,7 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult UpdateSms(int id,string contactNo, string message, string date, string time)
         {
-            int result =  bl_sms.updateSms(id, contactNo, message, date, time);
+            bool result =  bl_sms.updateSms(id, contactNo, message, date, time);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 

@@ -6,6 +6,8 @@ using System.Web;
 
 namespace Scheduler_Web.Models.Smss
 {
+    using Sm = Scheduler_Web.Sm;
+
     public class BL_Sms
     {
         SchedulerDBEntities entity = new SchedulerDBEntities();

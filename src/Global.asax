@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Scheduler_Web.MvcApplication" Language="C#" %>

@@ -1,0 +1,48 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text.Json;
+using Xunit;
+
+namespace Scheduler_Web.Tests
+{
+    /// <summary>A browser's session with the running site, whose address SITE_URL gives.</summary>
+    public class Site
+    {
+        static readonly string Address = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+
+        readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+        {
+            BaseAddress = new Uri(Address)
+        };
+
+        public static string NewName() => "user" + Guid.NewGuid().ToString("N");
+
+        public HttpResponseMessage Get(string path) => client.GetAsync(path).Result;
+
+        public string Text(string path)
+        {
+            var response = Get(path);
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return response.Content.ReadAsStringAsync().Result;
+        }
+
+        public JsonElement Json(string path) => JsonDocument.Parse(Text(path)).RootElement;
+
+        /// <summary>Signs a new user up and logs in; returns the user's name (the password is "pw").</summary>
+        public string SignUpAndLogIn()
+        {
+            var name = NewName();
+            Assert.False(Json($"/Home/Register?uname={name}&pass=pw&email={name}@example.com").GetBoolean());
+            Assert.True(Json($"/Home/VerifytoLogin?uname={name}&pass=pw").GetBoolean());
+            return name;
+        }
+
+        public void AssertRedirectsToLogin(string path)
+        {
+            var response = Get(path);
+            Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            Assert.Equal("/", response.Headers.Location.OriginalString); // Home/Index, the route's default
+        }
+    }
+}
