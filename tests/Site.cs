@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Scheduler_Web.Tests
@@ -37,6 +39,13 @@ namespace Scheduler_Web.Tests
             Assert.True(Json($"/Home/VerifytoLogin?uname={name}&pass=pw").GetBoolean());
             return name;
         }
+
+        /// <summary>The ids in the edit links of a list page, one for each record listed.</summary>
+        public int[] ListedIds(string controller, string list) =>
+            Regex.Matches(Text($"/{controller}/View{list}"), $"/{controller}/Edit{controller}/(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+
+        public JsonElement Sync(string action, string user, object data) =>
+            Json($"/GetAndSet/{action}?username={user}&password=pw&jsonString={Uri.EscapeDataString(JsonSerializer.Serialize(data))}");
 
         public void AssertRedirectsToLogin(string path)
         {
