@@ -47,6 +47,14 @@ namespace Scheduler_Web.Tests
             Assert.Empty(answer.GetProperty("event_list").EnumerateArray());
             Assert.Empty(answer.GetProperty("sms_list").EnumerateArray());
             Assert.Empty(answer.GetProperty("profile_list").EnumerateArray());
+
+            // A web edit of a synced record sends it again.
+            site.Json($"/Event/UpdateEvent?id={site.ListedIds("Event", "Events")[0]}&title=Bravo&note=Note&date=2026-12-24&time=10:00");
+            site.Json($"/Sms/UpdateSms?id={site.ListedIds("Sms", "Sms")[0]}&contactNo=Bravo&message=Hello&date=2026-12-24&time=10:00");
+            site.Json($"/Profile/UpdateProfile?id={site.ListedIds("Profile", "Profiles")[0]}&title=Bravo&ringingMode=Silent&wifi=On&flashlight=Off&date=2026-12-24&from=09:00&to=17:00");
+            answer = site.Sync("GetnSetData", name, NoRecords);
+            foreach (var (kind, listName) in new[] { (Kinds[0], "event_list"), (Kinds[1], "sms_list"), (Kinds[2], "profile_list") })
+                Assert.Equal("Bravo", Assert.Single(answer.GetProperty(listName).EnumerateArray()).GetProperty(kind.Field).GetString());
         }
 
         [Fact]

@@ -205,8 +205,8 @@ namespace Scheduler_Web.Models.Profiles
 
 
         /// <summary>
-        /// Overwrites every field of the profile but leaves Synced and CId as they are; returns
-        /// false when the Id is not found.
+        /// Overwrites every field of the profile and marks it unsynced, so the phone gets the
+        /// edit; leaves CId as it is; returns false when the Id is not found.
         /// </summary>
         public bool updateProfile(int id, string title, string ringingMode, string wifi, string flashlight, string date, string from, string to)
         {
@@ -221,6 +221,7 @@ namespace Scheduler_Web.Models.Profiles
                 profile.Date = date; 
                 profile.From = from; 
                 profile.To = to; 
+                profile.Synced = false;
 
                 entity.SaveChanges();
                 return true;

@@ -139,6 +139,7 @@ namespace Scheduler_Web.Models.Smss
                 data.Message = message;
                 data.Date = date;
                 data.Time = time;
+                data.Synced = false;
                 entity.SaveChanges();
                 return true;
             }
