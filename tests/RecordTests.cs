@@ -53,5 +53,30 @@ namespace Scheduler_Web.Tests
                 Assert.Single(other.ListedIds(controller, list));
             }
         }
+
+        [Fact]
+        public void OnlyTheOwnerEditsUpdatesOrDeletesARecord()
+        {
+            var owner = new Site();
+            owner.SignUpAndLogIn();
+            var other = new Site();
+            other.SignUpAndLogIn();
+            var anonymous = new Site();
+            foreach (var record in Records)
+            {
+                string controller = (string)record[0], list = (string)record[1], fields = (string)record[2];
+                owner.Json($"/{controller}/AddNew{controller}?" + string.Format(fields, "Alpha"));
+                var id = Assert.Single(owner.ListedIds(controller, list));
+
+                other.AssertRedirectsToLogin($"/{controller}/Edit{controller}/{id}");
+                foreach (var site in new[] { other, anonymous })
+                {
+                    Assert.False(site.Json($"/{controller}/Update{controller}?id={id}&" + string.Format(fields, "Bravo")).GetBoolean());
+                    Assert.False(site.Json($"/{controller}/Delete{controller}?id={id}").GetBoolean());
+                }
+                Assert.Equal(id, Assert.Single(owner.ListedIds(controller, list)));
+                Assert.Contains("Alpha", owner.Text($"/{controller}/View{list}"));
+            }
+        }
     }
 }

@@ -23,8 +23,12 @@ namespace Scheduler_Web.Controllers
         }
 
         [HttpGet]
-        public JsonResult AddNewEvent(string title, string note, string date, string time)
+        public ActionResult AddNewEvent(string title, string note, string date, string time)
         {   
+            if (Session["username"] == null && Session["password"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             
             int currentUserId = UtilityClass.getLoginUserID(Session["username"].ToString(),Session["password"].ToString());
             
@@ -55,13 +59,13 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteEvent(int id)
         {
-            bool result = bl_event.deleteEvent(id);
+            bool result = ownsEvent(id) && bl_event.deleteEvent(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult EditEvent(int id)
         {
-            if (Session["username"] == null && Session["password"] == null)
+            if (!ownsEvent(id))
             {
                 return RedirectToAction("Index", "Home");
             }
@@ -74,10 +78,17 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult UpdateEvent(int id, string title, string note, string date, string time)
         {
-            bool result = bl_event.updateEvent(id, title, note, date, time);
+            bool result = ownsEvent(id) && bl_event.updateEvent(id, title, note, date, time);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
+        // True when the record exists and belongs to the logged-in user.
+        private bool ownsEvent(int id)
+        {
+            var record = bl_event.getEvent(id);
+            return record != null && Session["username"] != null
+                && record.UserId == UtilityClass.getLoginUserID(Session["username"].ToString(), Session["password"].ToString());
+        }
     }
 
    

@@ -28,9 +28,13 @@ namespace Scheduler_Web.Controllers
         }
 
         [HttpGet]
-        public JsonResult AddNewProfile(string title, string ringingMode, string wifi, string flashlight, string date,
+        public ActionResult AddNewProfile(string title, string ringingMode, string wifi, string flashlight, string date,
                     string from, string to)
         {
+            if (Session["username"] == null && Session["password"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             int currentUserId = UtilityClass.getLoginUserID(Session["username"].ToString(), Session["password"].ToString());
 
             Profile prof = new Profile();
@@ -62,13 +66,13 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteProfile(int id)
         {
-            bool result = bl_profile.deleteProfile(id);
+            bool result = ownsProfile(id) && bl_profile.deleteProfile(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult EditProfile(int id)
         {
-            if (Session["username"] == null && Session["password"] == null)
+            if (!ownsProfile(id))
             {
                 return RedirectToAction("Index", "Home");
             }
@@ -82,9 +86,16 @@ namespace Scheduler_Web.Controllers
         public JsonResult UpdateProfile(int id, string title, string ringingMode, string wifi, string flashlight, string date,
                     string from, string to)
         {
-            bool result = bl_profile.updateProfile(id, title, ringingMode, wifi, flashlight, date, from, to);
+            bool result = ownsProfile(id) && bl_profile.updateProfile(id, title, ringingMode, wifi, flashlight, date, from, to);
             return Json(result, JsonRequestBehavior.AllowGet);
         }       
 
+        // True when the record exists and belongs to the logged-in user.
+        private bool ownsProfile(int id)
+        {
+            var record = bl_profile.getProfile(id);
+            return record != null && Session["username"] != null
+                && record.UserId == UtilityClass.getLoginUserID(Session["username"].ToString(), Session["password"].ToString());
+        }
     }
 }

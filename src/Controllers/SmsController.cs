@@ -26,8 +26,12 @@ namespace Scheduler_Web.Controllers
         }
 
         [HttpGet]
-        public JsonResult AddNewSms(string contactNo, string message, string date, string time)
+        public ActionResult AddNewSms(string contactNo, string message, string date, string time)
         {
+            if (Session["username"] == null && Session["password"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             int currentUserId = UtilityClass.getLoginUserID(Session["username"].ToString(), Session["password"].ToString());
 
             Sm sm = new Sm();
@@ -56,13 +60,13 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult DeleteSms(int id)
         {
-            bool result = bl_sms.deleteSms(id);
+            bool result = ownsSms(id) && bl_sms.deleteSms(id);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult EditSms(int id)
         {
-            if (Session["username"] == null && Session["password"] == null)
+            if (!ownsSms(id))
             {
                 return RedirectToAction("Index", "Home");
             }
@@ -74,9 +78,16 @@ namespace Scheduler_Web.Controllers
 
         public JsonResult UpdateSms(int id,string contactNo, string message, string date, string time)
         {
-            bool result =  bl_sms.updateSms(id, contactNo, message, date, time);
+            bool result = ownsSms(id) && bl_sms.updateSms(id, contactNo, message, date, time);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
+        // True when the record exists and belongs to the logged-in user.
+        private bool ownsSms(int id)
+        {
+            var record = bl_sms.getSms(id);
+            return record != null && Session["username"] != null
+                && record.UserId == UtilityClass.getLoginUserID(Session["username"].ToString(), Session["password"].ToString());
+        }
     }
 }
