@@ -11,7 +11,8 @@ namespace Scheduler_Web.Tests
             var site = new Site();
             foreach (var page in new[] { "/Home/Home", "/Event/NewEvent", "/Event/ViewEvents", "/Event/EditEvent/1",
                                          "/Sms/NewSms", "/Sms/ViewSms", "/Sms/EditSms/1",
-                                         "/Profile/NewProfile", "/Profile/ViewProfiles", "/Profile/EditProfile/1" })
+                                         "/Profile/NewProfile", "/Profile/ViewProfiles", "/Profile/EditProfile/1",
+                                         "/Event/AddNewEvent?title=A", "/Sms/AddNewSms?contactNo=A", "/Profile/AddNewProfile?title=A" })
                 site.AssertRedirectsToLogin(page);
         }
 
@@ -33,16 +34,17 @@ namespace Scheduler_Web.Tests
         {
             var site = new Site();
             var name = site.SignUpAndLogIn();
-            Assert.True(site.Json($"/Home/Register?uname={name}&pass=pw&email=other@example.com").GetBoolean());
+            Assert.True(site.Post("/Home/Register", $"uname={name}&pass=pw&email=other@example.com").GetBoolean());
         }
 
         [Fact]
-        public void WrongPasswordDoesNotLogIn()
+        public void WrongPasswordOrPasswordInTheUrlDoesNotLogIn()
         {
             var site = new Site();
             var name = site.SignUpAndLogIn();
             var other = new Site();
-            Assert.False(other.Json($"/Home/VerifytoLogin?uname={name}&pass=wrong").GetBoolean());
+            Assert.False(other.Post("/Home/VerifytoLogin", $"uname={name}&pass=wrong").GetBoolean());
+            Assert.Equal(HttpStatusCode.NotFound, other.Get($"/Home/VerifytoLogin?uname={name}&pass=pw").StatusCode);
             other.AssertRedirectsToLogin("/Home/Home");
         }
     }

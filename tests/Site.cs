@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,12 +32,19 @@ namespace Scheduler_Web.Tests
 
         public JsonElement Json(string path) => JsonDocument.Parse(Text(path)).RootElement;
 
+        public JsonElement Post(string path, string form)
+        {
+            var response = client.PostAsync(path, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return JsonDocument.Parse(response.Content.ReadAsStringAsync().Result).RootElement;
+        }
+
         /// <summary>Signs a new user up and logs in; returns the user's name (the password is "pw").</summary>
         public string SignUpAndLogIn()
         {
             var name = NewName();
-            Assert.False(Json($"/Home/Register?uname={name}&pass=pw&email={name}@example.com").GetBoolean());
-            Assert.True(Json($"/Home/VerifytoLogin?uname={name}&pass=pw").GetBoolean());
+            Assert.False(Post("/Home/Register", $"uname={name}&pass=pw&email={name}@example.com").GetBoolean());
+            Assert.True(Post("/Home/VerifytoLogin", $"uname={name}&pass=pw").GetBoolean());
             return name;
         }
 

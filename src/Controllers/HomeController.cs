@@ -32,7 +32,7 @@ namespace Scheduler_Web.Controllers
             }
         }
 
-        [HttpGet]
+        [HttpPost]
         public JsonResult Register(string uname, string pass, string email)
         {
             User user = new User();
@@ -56,7 +56,7 @@ namespace Scheduler_Web.Controllers
 
         }
 
-        [HttpGet]
+        [HttpPost]
         public JsonResult VerifytoLogin(string uname, string pass)
         {
             User user = new User();
