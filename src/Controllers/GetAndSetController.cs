@@ -26,8 +26,7 @@ namespace Scheduler_Web.Controllers
             {
                 return Json("User does not exists", JsonRequestBehavior.AllowGet);
             }
-            JsonDataObject stu = new JsonDataObject();
-            stu = (JsonDataObject)JsonConvert.DeserializeObject(jsonString, typeof(JsonDataObject));
+            JsonDataObject mobileData = JsonConvert.DeserializeObject<JsonDataObject>(jsonString);
 
 
             BL_Event event_var = new BL_Event();
@@ -35,19 +34,19 @@ namespace Scheduler_Web.Controllers
             Models.Profiles.BL_Profile profile_var = new Models.Profiles.BL_Profile();
 
             //add records to database
-            if (stu.Event != null)
+            if (mobileData.Event != null)
             {
-                event_var.addUpdateEventsFromMobileToWeb(stu.Event, UtilityClass.getLoginUserID(username, password));
+                event_var.addUpdateEventsFromMobileToWeb(mobileData.Event, UtilityClass.getLoginUserID(username, password));
             }
 
-            if (stu.Sms != null)
+            if (mobileData.Sms != null)
             {
-                sms_var.addUpdateSMSFromMobileToWeb(stu.Sms, UtilityClass.getLoginUserID(username, password));
+                sms_var.addUpdateSMSFromMobileToWeb(mobileData.Sms, UtilityClass.getLoginUserID(username, password));
             }
 
-            if (stu.Profile != null)
+            if (mobileData.Profile != null)
             {
-                profile_var.addUpdateProfileFromMobileToWeb(stu.Profile, UtilityClass.getLoginUserID(username, password));
+                profile_var.addUpdateProfileFromMobileToWeb(mobileData.Profile, UtilityClass.getLoginUserID(username, password));
             }
 
 
@@ -89,8 +88,7 @@ namespace Scheduler_Web.Controllers
             {
                 return Json("User does not exists", JsonRequestBehavior.AllowGet);
             }
-            JsonSerialObject stu = new JsonSerialObject();
-            stu = (JsonSerialObject)JsonConvert.DeserializeObject(jsonString, typeof(JsonSerialObject));
+            JsonSerialObject mobileData = JsonConvert.DeserializeObject<JsonSerialObject>(jsonString);
 
             BL_Event event_var = new BL_Event();
             Models.Smss.BL_Sms sms_var = new Models.Smss.BL_Sms();
@@ -98,19 +96,19 @@ namespace Scheduler_Web.Controllers
 
             //remove event(serials) from database
 
-            if (stu.Event_Serial != null)
+            if (mobileData.Event_Serial != null)
             {
-                event_var.deleteEventsFromMobileToWeb(stu.Event_Serial, UtilityClass.getLoginUserID(username, password));
+                event_var.deleteEventsFromMobileToWeb(mobileData.Event_Serial, UtilityClass.getLoginUserID(username, password));
             }
 
-            if (stu.Sms_Serial != null)
+            if (mobileData.Sms_Serial != null)
             {
-                sms_var.deleteSMSFromMobileToWeb(stu.Sms_Serial, UtilityClass.getLoginUserID(username, password));
+                sms_var.deleteSMSFromMobileToWeb(mobileData.Sms_Serial, UtilityClass.getLoginUserID(username, password));
             }
 
-            if (stu.Profile_Serial != null)
+            if (mobileData.Profile_Serial != null)
             {
-                profile_var.deleteProfilesFromMobileToWeb(stu.Profile_Serial, UtilityClass.getLoginUserID(username, password));
+                profile_var.deleteProfilesFromMobileToWeb(mobileData.Profile_Serial, UtilityClass.getLoginUserID(username, password));
             }
 
             List<EventSerial> list_of_cid = event_var.getCidOfAllEvents(UtilityClass.getLoginUserID(username, password));
