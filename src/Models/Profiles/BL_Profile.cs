@@ -183,13 +183,13 @@ namespace Scheduler_Web.Models.Profiles
         
         public bool deleteProfile(int id)
         {
-            Profile Profile = entity.Profiles.Where(y => y.Id == id).FirstOrDefault();
+            Profile profile = entity.Profiles.Where(y => y.Id == id).FirstOrDefault();
 
            
 
-            if (Profile != null)
+            if (profile != null)
             {
-                entity.Profiles.Remove(Profile);
+                entity.Profiles.Remove(profile);
                 entity.SaveChanges();
 
                

@@ -14,13 +14,13 @@ namespace Scheduler_Web.Models.Smss
 
         public int addNewSms(Sm sms)
         {
-            bool isExit = entity.Sms.Any(y => y.SendTo.Equals(sms.SendTo, StringComparison.InvariantCultureIgnoreCase)
+            bool exists = entity.Sms.Any(y => y.SendTo.Equals(sms.SendTo, StringComparison.InvariantCultureIgnoreCase)
                 && (y.Message.Equals(sms.Message, StringComparison.InvariantCultureIgnoreCase))
                 && (y.Date.Equals(sms.Date, StringComparison.InvariantCultureIgnoreCase))
                 && (y.Time.Equals(sms.Time, StringComparison.InvariantCultureIgnoreCase))
                 && y.UserId == sms.UserId);
             
-            if (isExit)
+            if (exists)
             {
                 return -1;
             }
@@ -186,8 +186,8 @@ namespace Scheduler_Web.Models.Smss
             {
                 foreach (SmsClass sms in list_mobile)
                 {
-                    bool isExit = entity.Sms.Any(y => y.UserId == userId && y.CId == sms.Cid);
-                    if (isExit)
+                    bool exists = entity.Sms.Any(y => y.UserId == userId && y.CId == sms.Cid);
+                    if (exists)
                     {
                         Sm s = entity.Sms.First(y => y.UserId == userId && y.CId == sms.Cid);
                         s.SendTo = sms.SendTo;
@@ -217,18 +217,18 @@ namespace Scheduler_Web.Models.Smss
         public void deleteSMSFromMobileToWeb(List<SmsSerial> serial_mobile, int userId)
         {
             List<Sm> list_web = getAllSms(userId);
-            bool data = false;
+            bool found = false;
             foreach (Sm sms_web in list_web)
             {
-                data = false;
+                found = false;
                 foreach(SmsSerial serial in serial_mobile)
                 {
                     if(sms_web.CId == serial.Cid)
                     {
-                        data = true;
+                        found = true;
                     }
                 }
-                if (data == false)
+                if (found == false)
                 {
                     deleteSms(sms_web.Id);
                 }
