@@ -23,20 +23,17 @@ namespace Scheduler_Web.Tests
 
         public HttpResponseMessage Get(string path) => client.GetAsync(path).Result;
 
-        public string Text(string path)
-        {
-            var response = Get(path);
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            return response.Content.ReadAsStringAsync().Result;
-        }
+        public string Text(string path) => Body(Get(path));
 
         public JsonElement Json(string path) => JsonDocument.Parse(Text(path)).RootElement;
 
-        public JsonElement Post(string path, string form)
+        public JsonElement Post(string path, string form) =>
+            JsonDocument.Parse(Body(client.PostAsync(path, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result)).RootElement;
+
+        static string Body(HttpResponseMessage response)
         {
-            var response = client.PostAsync(path, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            return JsonDocument.Parse(response.Content.ReadAsStringAsync().Result).RootElement;
+            return response.Content.ReadAsStringAsync().Result;
         }
 
         /// <summary>Signs a new user up and logs in; returns the user's name (the password is "pw").</summary>
